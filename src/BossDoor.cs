@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BossDoor : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class RepairBlink : MonoBehaviour, IInteractable
+{
+    [SerializeField] private PlayerController player;
+    [SerializeField] private GameObject file1;
+    [SerializeField] private GameObject file2;
+    [SerializeField] private Sprite repairedSprite;
+
+    public void Interact()
+    {
+        player.CanUseBlink = true;
+        file1.GetComponent<SpriteRenderer>().sprite = repairedSprite;
+        file2.GetComponent<SpriteRenderer>().sprite = repairedSprite;
+        Debug.Log(player.CanUseBlink);
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class RepairShield : MonoBehaviour, IInteractable
+{
+    [SerializeField] private PlayerController player;
+    [SerializeField] private GameObject file1;
+    [SerializeField] private GameObject file2;
+    [SerializeField] private Sprite repairedSprite;
+
+    public void Interact()
+    {
+        player.CanUseShield = true;
+        file1.GetComponent<SpriteRenderer>().sprite = repairedSprite;
+        file2.GetComponent<SpriteRenderer>().sprite = repairedSprite;
+        Debug.Log(player.CanUseShield);
+
+    }
+}
