@@ -60,7 +60,22 @@ public class Boss : MonoBehaviour, IHittable
 
     void CheckBossHP()
     {
-        
+        if (curHp <= nukePhase)
+        {
+            currentState = CurrentState.Enraged;
+        }
+        else if (curHp <= phase3)
+        {
+            currentState = CurrentState.Angry;
+        }
+        else if (curHp <= phase2)
+        {
+            currentState = CurrentState.Annoyed;
+        }
+        else
+        {
+            currentState = CurrentState.Fine;
+        }
     }
 
     void CheckBossState()
