@@ -291,4 +291,66 @@ public class GameTests
         Assert.Equal(2, player.CurHp);
         Assert.InRange(GameObject.Find("ShooterBot").transform.position.x, 20, 23);
     }
+
+    [Fact]
+    public void BossDoorOpensTheBossRoom()
+    {
+        Load("Level1");
+        Run(1, KeyCode.E);
+        Assert.False(Active("BossRoom"));
+        player.CurHp = 2;
+        OpenBossRoom();
+        Assert.Equal(4, player.CurHp);
+        Assert.True(Active("BossRoom") && Active("Music2"));
+        Assert.False(Active("Music1") || Active("GunFile") || Active("ShieldFile") || Active("BlinkFile"));
+        Assert.Equal("LoadingBoss", Find<Animator>("BossRoom").triggers.Single());
+    }
+
+    [Fact]
+    public void BossSummonsHealsAndEscalates()
+    {
+        Load("Level1");
+        var boss = OpenBossRoom();
+        Run(460);
+        Assert.Equal((2, 105f, 1.05f), (Count("VirusBot(Clone)"), boss.curHp, Find<UnityEngine.UI.Image>("BossHp").fillAmount));
+        boss.TakeDamage(31);
+        boss.TakeDamage(30);
+        Run(150);
+        Assert.Equal((49f, 2), (boss.curHp, Count("Missile(Clone)")));
+        Run(120);
+        Assert.Equal(1, Count("Missile(Clone)"));
+        boss.TakeDamage(25);
+        Run(30);
+        Assert.False(boss.curHp > 24 && Count("Missile(Clone)") > 1);
+    }
+
+    [Fact]
+    public void BossTiersChangeAtTheirBorders()
+    {
+        Load("Level1");
+        var boss = OpenBossRoom();
+        var state = typeof(Boss).GetField("currentState", BindingFlags.Instance | BindingFlags.NonPublic);
+        foreach (var (hp, tier) in new[] { (76, "Fine"), (75, "Annoyed"), (51, "Annoyed"), (50, "Angry"), (26, "Angry"), (25, "Enraged"), (76, "Fine") })
+        {
+            boss.curHp = hp + 1;
+            boss.TakeDamage(1);
+            Assert.Equal(tier, state.GetValue(boss).ToString());
+        }
+    }
+
+    [Fact]
+    public void BeamsBringTheBossDownToAWin()
+    {
+        Load("Level1");
+        Repair(0);
+        var boss = OpenBossRoom();
+        boss.curHp = 7;
+        Input.mousePosition = new Vector3(0, 6);
+        Run(40, KeyCode.F);
+        Assert.True(Find<GameManager>("GameManager").GameWon && Shown("WinCanvas") && player.GameFinished);
+        Run(50);
+        Assert.False(Active("Boss"));
+        WalkTo(0);
+        Assert.Equal(8.9f, player.transform.position.x, 3);
+    }
 }
