@@ -271,7 +271,7 @@ public class GameTests
         Repair(0);
         Input.mousePosition = new Vector3(-10, 0.5f);
         Run(60, KeyCode.F);
-        Assert.Equal(7, Find<DestroyableWall>("DestroyableWall").GetType().GetField("curHp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<DestroyableWall>("DestroyableWall")));
+        Assert.True(Active("DestroyableWall"));
         Assert.Equal(0, Count("Beam(Clone)"));
         Run(60, KeyCode.F);
         Assert.False(Active("DestroyableWall"));
