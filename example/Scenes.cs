@@ -18,7 +18,7 @@ public static class Scenes
     static void Level1()
     {
         Make("Main Camera", 0, 0, tag: "MainCamera").AddComponent<Camera>();
-        Canvas pauseCanvas = Hidden<Canvas>("PauseCanvas"), winCanvas = Hidden<Canvas>("WinCanvas"), deathCanvas = Hidden<Canvas>("DeathCanvas");
+        Canvas pauseCanvas = HiddenCanvas("PauseCanvas"), winCanvas = HiddenCanvas("WinCanvas"), deathCanvas = HiddenCanvas("DeathCanvas");
         deathCanvas.gameObject.AddComponent<MenuManager>();
         var ui = Make("UIManager", 0, 0).AddComponent<UIManager>();
         (ui.bossHp, ui.battery) = (Make("BossHp", 0, 0).AddComponent<Image>(), Make("Battery", 0, 0).AddComponent<Image>());
@@ -106,11 +106,11 @@ public static class Scenes
         return made;
     }
 
-    static T Hidden<T>(string name) where T : Behaviour, new()
+    static Canvas HiddenCanvas(string name)
     {
-        var behaviour = Make(name, 0, 0).AddComponent<T>();
-        behaviour.enabled = false;
-        return behaviour;
+        var canvas = Make(name, 0, 0).AddComponent<Canvas>();
+        canvas.enabled = false;
+        return canvas;
     }
 
     static GameObject Box(this GameObject go, float width, float height, bool trigger = false)
