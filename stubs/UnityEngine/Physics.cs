@@ -80,7 +80,9 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Colliders();
-            foreach (var body in colliders.Select(c => c.GetComponent<Rigidbody2D>()).Where(b => b != null).Distinct())
+            var bodies = colliders.Select(c => c.GetComponent<Rigidbody2D>()).Where(b => b != null).Distinct().ToList();
+            var withBody = bodies.Select(b => b.gameObject).ToHashSet();
+            foreach (var body in bodies)
             {
                 body.velocity.y += Gravity * body.gravityScale * dt;
                 Transform t = body.transform;
@@ -109,7 +111,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.gameObject != b.gameObject && (a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null) && a.Touches(b))
+                    if (a.gameObject != b.gameObject && (withBody.Contains(a.gameObject) || withBody.Contains(b.gameObject)) && a.Touches(b))
                     {
                         touching.Add((a, b));
                     }
