@@ -23,9 +23,10 @@ while (!Application.quit && (line = Console.ReadLine()) != null)
         {
             Input.horizontal = words[i] == "left" ? -1 : 1;
         }
-        else if (words[i] == "mouse" && i + 2 < words.Length)
+        else if (words[i] == "mouse" && i + 2 < words.Length && float.TryParse(words[i + 1], out float x) && float.TryParse(words[i + 2], out float y))
         {
-            Input.mousePosition = new Vector3(float.Parse(words[++i]), float.Parse(words[++i]));
+            Input.mousePosition = new Vector3(x, y);
+            i += 2;
         }
         else if (words[i] == "click" && i + 1 < words.Length)
         {

@@ -208,6 +208,10 @@ public class GameTests
         Assert.Equal(0.01f, Find<UnityEngine.UI.Image>("Battery").fillAmount, 3);
         Run(500);
         Assert.Equal(100, player.CannonCharge);
+        // A mistyped aim is reported as unknown words; the start goes on and the aim stays.
+        Console.SetIn(new System.IO.StringReader("mouse 3 x"));
+        typeof(Scenes).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+        Assert.Equal(-10, Input.mousePosition.x);
     }
 
     [Fact]
