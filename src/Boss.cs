@@ -17,7 +17,7 @@ public class Boss : MonoBehaviour, IHittable
     private GameManager instance;
     [SerializeField] private Vector2 virusSpawnOffset;
     [SerializeField] private GameObject virusBot;
-    [SerializeField] private int virusBotCount; //MECHANIC 1: Enemy Spawner
+    [SerializeField] private int virusBotCount; //Enemy Spawner
     [SerializeField] private int maxVirusBot;
     [SerializeField] private int restoredHP;
     [SerializeField] private Vector3 offset;
@@ -34,7 +34,7 @@ public class Boss : MonoBehaviour, IHittable
         ui.UpdateBossHp(curHp);
         timer += Time.deltaTime;
 
-        if (timer >= timeBetweenAttacks) //MECHANIC 3: List of Attacks, when high enough hp you can only do small attacks like summon virus, and then when lower up to next tier, gets more deadly attacks
+        if (timer >= timeBetweenAttacks) //List of Attacks, when high enough hp you can only do small attacks like summon virus, and then when lower up to next tier, gets more deadly attacks
         {
             OneShot();
 
@@ -108,7 +108,7 @@ public class Boss : MonoBehaviour, IHittable
         
     }
 
-    public void TakeDamage(int damage) //MECHANIC 2: Bosses have 4 tiers of HP, tied in with attack patterns
+    public void TakeDamage(int damage) //Bosses have 4 tiers of HP, tied in with attack patterns
     {
         curHp -= damage;
         ui.UpdateBossHp(curHp);
@@ -147,7 +147,7 @@ public class Boss : MonoBehaviour, IHittable
 
     void SummonVirus()
     {
-        if (virusBotCount < maxVirusBot) //MECHANIC 1 : Enemy Spawner
+        if (virusBotCount < maxVirusBot) //Enemy Spawner
         {
             Instantiate(virusBot, transform.position + offset + transform.up* 2, Quaternion.identity);
             virusBotCount++;

@@ -18,7 +18,7 @@ public class FolderLauncher : MonoBehaviour
         
     }
 
-    public void LaunchMissiles() //MECHANIC 5 : Missile Trickshot
+    public void LaunchMissiles() //Missile Trickshot
     {
         GameObject launched = Instantiate(missile,bulletPoint.position,bulletPoint.rotation);
         launched.GetComponent<Rigidbody2D>().velocity = (player.position - launched.transform.position).normalized * 2;

@@ -131,14 +131,14 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    void LookDirection() //MECHANIC 1: Rotating Objects
+    void LookDirection() //Rotating Objects
     {
         lookDir = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position;
         lookAngle = Mathf.Atan2(lookDir.y, lookDir.x) * Mathf.Rad2Deg;
         shoulderCannon.transform.rotation = Quaternion.Euler(0, 0, lookAngle -90);
     }
 
-    public void ActivateCannon() //MECHANIC 2 : Unlockables
+    public void ActivateCannon() //Unlockables
     {
         if (canUseCannon == true)
         {
@@ -148,7 +148,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    void ActivateShield() //MEchanic 2 : Unlockables
+    void ActivateShield() //Unlockables
     {
         if (canUseShield)
         {
@@ -161,7 +161,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    IEnumerator UpTime() //MECHANIC 3 : Invincibility window
+    IEnumerator UpTime() //Invincibility window
     {
    
         aS.PlayOneShot(shieldsf, 1f);
@@ -186,7 +186,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    public void ActivateBlink() //MECHANIC 2 : Unlockables
+    public void ActivateBlink() //Unlockables
     {
         if (CanUseBlink)
         {
