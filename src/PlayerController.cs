@@ -322,7 +322,6 @@ public class PlayerController : MonoBehaviour
                 music1.SetActive(false);
                 music2.SetActive(true);
                 gameManager.BossRoom.SetActive(true);
-                Animator a = animator.GetComponent<Animator>();
                 folderToHide.SetActive(false);
                 folderToHide2.SetActive(false);
                 folderToHide3.SetActive(false);
