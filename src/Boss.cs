@@ -14,7 +14,7 @@ public class Boss : MonoBehaviour, IHittable
     [SerializeField] private float timeBetweenAttacks;
     private float timer;
     [SerializeField] private UIManager ui;
-    private GameManager instance;
+    private GameManager gameManager;
     [SerializeField] private Vector2 virusSpawnOffset;
     [SerializeField] private GameObject virusBot;
     [SerializeField] private int virusBotCount; //Enemy Spawner
@@ -25,7 +25,7 @@ public class Boss : MonoBehaviour, IHittable
 
     private void Start()
     {
-        instance = GameManager.instance;
+        gameManager = GameManager.instance;
         attackList.Add(SummonVirus);
     }
 
@@ -115,7 +115,7 @@ public class Boss : MonoBehaviour, IHittable
 
         if (curHp <= 0)
         {
-            instance.GameWon = true;
+            gameManager.GameWon = true;
             Destroy(gameObject,1);
         }
         else
